@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using LabelPrint;
+using Xunit;
+
+/// <summary>One test a job of the main window, through MainForm as Program starts it.</summary>
+public class JobTests
+{
+	[Fact]
+	public void StartWithSetupFileShowsATabPerLabelFilledFromTheFile()
+	{
+		List<String> seen = new List<String>();
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
+		{
+			Assert.Empty(seen);
+			Assert.Equal(2, ((TabControl) Ui.Get(form, "tabPanel")).TabCount);
+			Assert.Equal("Parcel", Ui.Tab(form, 0).Text);
+			Assert.Equal(new[] { "Ann Smith", "" }, Ui.Tab(form, 0).TextBoxes.ConvertAll(box => box.Text));
+			Assert.True(Ui.Tab(form, 1).TextBoxes[0].Multiline);
+			Assert.True(Ui.Item(form, "printAllToolStripButton").Enabled);
+		}
+	}
+
+	[Fact]
+	public void NewLoadsTheDefaultTemplate()
+	{
+		List<String> seen = new List<String>();
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
+		{
+			Ui.Item(form, "newButton").PerformClick();
+			Assert.Equal("Address", Ui.Tab(form, 0).Text);
+			Assert.Equal("Shelf", Ui.Tab(form, 1).Text);
+		}
+	}
+
+	[Fact]
+	public void SaveAsWritesTheTypedTextsAndOpenBringsThemBack()
+	{
+		List<String> seen = new List<String>();
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
+		{
+			Ui.Tab(form, 0).TextBoxes[1].Text = "High Street 1";
+			Ui.Answer(delegate { Ui.Item(form, "saveToolStripButton").PerformClick(); }, Ui.SaveAs("mine"));
+			Assert.True(File.Exists(Path.Combine(Ui.SavedFiles(), "mine")));
+			ToolStripDropDownButton open = (ToolStripDropDownButton) Ui.Item(form, "openToolStripDropDownButton");
+			Assert.Equal("mine", open.DropDownItems[0].Text);
+			Assert.Equal("mine", ((ToolStripMenuItem) Ui.Item(form, "openToolStripMenuItem")).DropDownItems[0].Text);
+
+			Ui.Item(form, "newButton").PerformClick();
+			open.DropDownItems[0].PerformClick();
+			Assert.Equal("Parcel", Ui.Tab(form, 0).Text);
+			Assert.Equal(new[] { "Ann Smith", "High Street 1" }, Ui.Tab(form, 0).TextBoxes.ConvertAll(box => box.Text));
+		}
+	}
+
+	[Fact]
+	public void DeleteDialogDeletesTheTickedFilesAfterConfirmation()
+	{
+		List<String> seen = new List<String>();
+		String setup = Ui.Setup(Ui.TwoLabels);
+		Directory.CreateDirectory(Ui.SavedFiles());
+		File.WriteAllText(Path.Combine(Ui.SavedFiles(), "a"), Ui.TwoLabels);
+		File.WriteAllText(Path.Combine(Ui.SavedFiles(), "b"), Ui.TwoLabels);
+		using(MainForm form = Ui.Start(setup, seen))
+		{
+			seen = Ui.Answer(delegate { Ui.Item(form, "deleteToolStripMenuItem").PerformClick(); }, delegate(Form dialog)
+			{
+				CheckedListBox list = (CheckedListBox) dialog.Controls[1];
+				list.SetItemChecked(list.Items.IndexOf("b"), true);
+				Ui.Click("Delete Files")(dialog);
+			}, Ui.Press(DialogResult.Yes));
+			Assert.Equal("Confirmation: Do you want to delete the selected files:\n'b'", seen[1]);
+			Assert.Equal(new[] { "a" }, Directory.GetFiles(Ui.SavedFiles()).Select(Path.GetFileName));
+			Assert.Single(((ToolStripDropDownButton) Ui.Item(form, "openToolStripDropDownButton")).DropDownItems);
+		}
+	}
+
+	[Fact]
+	public void AboutShowsTheAssemblyVersion()
+	{
+		List<String> seen = new List<String>();
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
+		{
+			seen = Ui.Answer(delegate { Ui.Item(form, "aboutToolStripMenuItem").PerformClick(); });
+			Assert.Contains("Version: 1.0.0.6", seen[0]);
+		}
+	}
+
+	[Fact]
+	public void ExitClosesTheWindow()
+	{
+		List<String> seen = new List<String>();
+		MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen);
+		Ui.Item(form, "exitToolStripMenuItem").PerformClick();
+		Assert.True(form.IsDisposed);
+	}
+}
