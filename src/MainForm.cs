@@ -903,8 +903,9 @@ namespace LabelPrint
 			// is 59.06 + 236.22 = 295.28.
 			rightPos = xCoord + myData.getWidth()/(float)MMTOINC;
 
-			// Keep on drawing objects until all objects are printed to output
-			while((rightPos < pageContentEnd && labelCount < objectsCount))
+			// Keep on drawing objects until all objects are printed to output. The first label of a
+			// page always enters, so one too wide for any page reaches the check below.
+			while(((rightPos < pageContentEnd || xCoord == 59.055115f) && labelCount < objectsCount))
 			{
 				linesInCell = myData.getLines();
 

@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Diagnostics;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using LabelPrint;
 using Xunit;
@@ -21,6 +25,19 @@ public class JobTests
 			Assert.Equal(new[] { "Ann Smith", "" }, Ui.Tab(form, 0).TextBoxes.ConvertAll(box => box.Text));
 			Assert.True(Ui.Tab(form, 1).TextBoxes[0].Multiline);
 			Assert.True(Ui.Item(form, "printAllToolStripButton").Enabled);
+		}
+	}
+
+	[Fact]
+	public void StartWithAMissingFileFallsBackToTheDefaultTemplate()
+	{
+		List<String> seen = new List<String>();
+		String setup = Ui.Setup(Ui.TwoLabels) + "-missing";
+		using(MainForm form = Ui.Start(setup, seen, Ui.Press(DialogResult.OK)))
+		{
+			Assert.Equal("Error: The following file was not found: '" + setup + "' Program will try to open default file: \nTrying to open default file", seen.Single());
+			Assert.Equal("Address", Ui.Tab(form, 0).Text);
+			Assert.True(Ui.Item(form, "saveToolStripButton").Enabled);
 		}
 	}
 
@@ -75,6 +92,35 @@ public class JobTests
 			Assert.Equal("Confirmation: Do you want to delete the selected files:\n'b'", seen[1]);
 			Assert.Equal(new[] { "a" }, Directory.GetFiles(Ui.SavedFiles()).Select(Path.GetFileName));
 			Assert.Single(((ToolStripDropDownButton) Ui.Item(form, "openToolStripDropDownButton")).DropDownItems);
+		}
+	}
+
+	[Fact]
+	public void RightClickOnAnOpenEntryDeletesThatFileAfterConfirmation()
+	{
+		List<String> seen = new List<String>();
+		String setup = Ui.Setup(Ui.TwoLabels);
+		Directory.CreateDirectory(Ui.SavedFiles());
+		File.WriteAllText(Path.Combine(Ui.SavedFiles(), "a"), Ui.TwoLabels);
+		File.WriteAllText(Path.Combine(Ui.SavedFiles(), "b"), Ui.TwoLabels);
+		using(MainForm form = Ui.Start(setup, seen))
+		{
+			ToolStripDropDownButton open = (ToolStripDropDownButton) Ui.Item(form, "openToolStripDropDownButton");
+			open.ShowDropDown();
+			ToolStripItem entry = open.DropDownItems.Cast<ToolStripItem>().Single(item => item.Text == "b");
+			// The right-click menu runs its own loop until an item is clicked, so the click comes
+			// from the X server, as a user's does.
+			ContextMenu menu = (ContextMenu) Ui.Get(form, "deleteSavedFileContextMenu");
+			new Thread(delegate()
+			{
+				Thread.Sleep(1000);
+				Rectangle item = ((Control) typeof(Menu).GetField("Wnd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu)).Bounds;
+				Process.Start("xdotool", "mousemove " + (item.X + 10) + " " + (item.Y + 10) + " click 1");
+			}).Start();
+			seen = Ui.Answer(delegate { typeof(ToolStripItem).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entry, new Object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) }); }, Ui.Press(DialogResult.Yes));
+			Assert.Equal("Confirmation: Do you want to delete the selected file: 'b'?", seen.Single());
+			Assert.Equal(new[] { "a" }, Directory.GetFiles(Ui.SavedFiles()).Select(Path.GetFileName));
+			Assert.Equal("a", ((ToolStripMenuItem) Ui.Item(form, "openToolStripMenuItem")).DropDownItems.Cast<ToolStripItem>().Single().Text);
 		}
 	}
 
