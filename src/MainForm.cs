@@ -665,7 +665,12 @@ namespace LabelPrint
 
 				// Clear old tab panel
 				if(tabPanel != null)
+				{
+					// Under Mono, removing the selected page while one of its boxes has focus makes the
+					// TabControl look up a page that is gone, so no page is selected first.
+					this.tabPanel.SelectedIndex = -1;
 					this.tabPanel.Controls.Clear();
+				}
 				this.Controls.Remove(this.tabPanel);
 
 				// Parse given file
@@ -1058,7 +1063,12 @@ namespace LabelPrint
 
 			// Clear old tab panel
 			if(tabPanel != null)
+			{
+				// Under Mono, removing the selected page while one of its boxes has focus makes the
+				// TabControl look up a page that is gone, so no page is selected first.
+				this.tabPanel.SelectedIndex = -1;
 				this.tabPanel.Controls.Clear();
+			}
 			this.Controls.Remove(this.tabPanel);
 
 			this.printToolStripButton.Enabled = true;

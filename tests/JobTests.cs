@@ -47,6 +47,7 @@ public class JobTests
 		List<String> seen = new List<String>();
 		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
 		{
+			form.ActiveControl = Ui.Tab(form, 0).TextBoxes[1];
 			Ui.Item(form, "newButton").PerformClick();
 			Assert.Equal("Address", Ui.Tab(form, 0).Text);
 			Assert.Equal("Shelf", Ui.Tab(form, 1).Text);
@@ -59,6 +60,7 @@ public class JobTests
 		List<String> seen = new List<String>();
 		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
 		{
+			form.ActiveControl = Ui.Tab(form, 0).TextBoxes[1];
 			Ui.Tab(form, 0).TextBoxes[1].Text = "High Street 1";
 			Ui.Answer(delegate { Ui.Item(form, "saveToolStripButton").PerformClick(); }, Ui.SaveAs("mine"));
 			Assert.True(File.Exists(Path.Combine(Ui.SavedFiles(), "mine")));
