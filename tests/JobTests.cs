@@ -16,10 +16,8 @@ public class JobTests
 	[Fact]
 	public void StartWithSetupFileShowsATabPerLabelFilledFromTheFile()
 	{
-		List<String> seen = new List<String>();
-		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels)))
 		{
-			Assert.Empty(seen);
 			Assert.Equal(2, ((TabControl) Ui.Get(form, "tabPanel")).TabCount);
 			Assert.Equal("Parcel", Ui.Tab(form, 0).Text);
 			Assert.Equal(new[] { "Ann Smith", "" }, Ui.Tab(form, 0).TextBoxes.ConvertAll(box => box.Text));
@@ -44,8 +42,7 @@ public class JobTests
 	[Fact]
 	public void NewLoadsTheDefaultTemplate()
 	{
-		List<String> seen = new List<String>();
-		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels)))
 		{
 			form.ActiveControl = Ui.Tab(form, 0).TextBoxes[1];
 			Ui.Item(form, "newButton").PerformClick();
@@ -57,8 +54,7 @@ public class JobTests
 	[Fact]
 	public void SaveAsWritesTheTypedTextsAndOpenBringsThemBack()
 	{
-		List<String> seen = new List<String>();
-		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels)))
 		{
 			form.ActiveControl = Ui.Tab(form, 0).TextBoxes[1];
 			Ui.Tab(form, 0).TextBoxes[1].Text = "High Street 1";
@@ -78,14 +74,9 @@ public class JobTests
 	[Fact]
 	public void DeleteDialogDeletesTheTickedFilesAfterConfirmation()
 	{
-		List<String> seen = new List<String>();
-		String setup = Ui.Setup(Ui.TwoLabels);
-		Directory.CreateDirectory(Ui.SavedFiles());
-		File.WriteAllText(Path.Combine(Ui.SavedFiles(), "a"), Ui.TwoLabels);
-		File.WriteAllText(Path.Combine(Ui.SavedFiles(), "b"), Ui.TwoLabels);
-		using(MainForm form = Ui.Start(setup, seen))
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels, "a", "b")))
 		{
-			seen = Ui.Answer(delegate { Ui.Item(form, "deleteToolStripMenuItem").PerformClick(); }, delegate(Form dialog)
+			List<String> seen = Ui.Answer(delegate { Ui.Item(form, "deleteToolStripMenuItem").PerformClick(); }, delegate(Form dialog)
 			{
 				CheckedListBox list = (CheckedListBox) dialog.Controls[1];
 				list.SetItemChecked(list.Items.IndexOf("b"), true);
@@ -100,12 +91,7 @@ public class JobTests
 	[Fact]
 	public void RightClickOnAnOpenEntryDeletesThatFileAfterConfirmation()
 	{
-		List<String> seen = new List<String>();
-		String setup = Ui.Setup(Ui.TwoLabels);
-		Directory.CreateDirectory(Ui.SavedFiles());
-		File.WriteAllText(Path.Combine(Ui.SavedFiles(), "a"), Ui.TwoLabels);
-		File.WriteAllText(Path.Combine(Ui.SavedFiles(), "b"), Ui.TwoLabels);
-		using(MainForm form = Ui.Start(setup, seen))
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels, "a", "b")))
 		{
 			ToolStripDropDownButton open = (ToolStripDropDownButton) Ui.Item(form, "openToolStripDropDownButton");
 			open.ShowDropDown();
@@ -119,7 +105,7 @@ public class JobTests
 				Rectangle item = ((Control) typeof(Menu).GetField("Wnd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu)).Bounds;
 				Process.Start("xdotool", "mousemove " + (item.X + 10) + " " + (item.Y + 10) + " click 1");
 			}).Start();
-			seen = Ui.Answer(delegate { typeof(ToolStripItem).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entry, new Object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) }); }, Ui.Press(DialogResult.Yes));
+			List<String> seen = Ui.Answer(delegate { typeof(ToolStripItem).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entry, new Object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) }); }, Ui.Press(DialogResult.Yes));
 			Assert.Equal("Confirmation: Do you want to delete the selected file: 'b'?", seen.Single());
 			Assert.Equal(new[] { "a" }, Directory.GetFiles(Ui.SavedFiles()).Select(Path.GetFileName));
 			Assert.Equal("a", ((ToolStripMenuItem) Ui.Item(form, "openToolStripMenuItem")).DropDownItems.Cast<ToolStripItem>().Single().Text);
@@ -129,10 +115,9 @@ public class JobTests
 	[Fact]
 	public void AboutShowsTheAssemblyVersion()
 	{
-		List<String> seen = new List<String>();
-		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels)))
 		{
-			seen = Ui.Answer(delegate { Ui.Item(form, "aboutToolStripMenuItem").PerformClick(); });
+			List<String> seen = Ui.Answer(delegate { Ui.Item(form, "aboutToolStripMenuItem").PerformClick(); });
 			Assert.Contains("Version: 1.0.0.6", seen[0]);
 		}
 	}
@@ -140,8 +125,7 @@ public class JobTests
 	[Fact]
 	public void ExitClosesTheWindow()
 	{
-		List<String> seen = new List<String>();
-		MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen);
+		MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels));
 		Ui.Item(form, "exitToolStripMenuItem").PerformClick();
 		Assert.True(form.IsDisposed);
 	}

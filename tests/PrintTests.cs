@@ -69,8 +69,7 @@ public class PrintTests
 	[Fact]
 	public void PrintCurrentPrintsTheSelectedLabel()
 	{
-		List<String> seen = new List<String>();
-		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels)))
 		{
 			((TabControl) Ui.Get(form, "tabPanel")).SelectedIndex = 1;
 			String[] before = Pdfs();
@@ -85,8 +84,7 @@ public class PrintTests
 	[Fact]
 	public void PrintAllPrintsEveryLabelContinuedOnAFurtherPage()
 	{
-		List<String> seen = new List<String>();
-		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels), seen))
+		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels)))
 		{
 			String[] before = Pdfs();
 			Ui.Answer(delegate { Ui.Item(form, "printAllToolStripButton").PerformClick(); }, Ui.Click("OK"));
@@ -99,12 +97,11 @@ public class PrintTests
 	[Fact]
 	public void PrintPreviewShowsEveryLabelOverAsManyPagesAsNeeded()
 	{
-		List<String> seen = new List<String>();
-		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels), seen))
+		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels)))
 		{
 			int pages = 0;
 			((PrintDocument) Ui.Get(form, "pd")).PrintPage += delegate { pages++; };
-			seen = Ui.Answer(delegate { Ui.Item(form, "printPreviewToolStripMenuItem").PerformClick(); }, delegate(Form preview)
+			List<String> seen = Ui.Answer(delegate { Ui.Item(form, "printPreviewToolStripMenuItem").PerformClick(); }, delegate(Form preview)
 			{
 				for(int i=0; i<100 && pages == 0; i++)
 				{
@@ -121,8 +118,7 @@ public class PrintTests
 	[Fact]
 	public void PrintAllBreaksThePageWhereTheNextLabelDoesNotFitAndStartsTheNextJobAtTheFirst()
 	{
-		List<String> seen = new List<String>();
-		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels), seen))
+		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels)))
 		using(Bitmap bitmap = new Bitmap(827, 1169))
 		using(Graphics graphics = Graphics.FromImage(bitmap))
 		{
@@ -143,14 +139,13 @@ public class PrintTests
 	[InlineData(false)]
 	public void LabelWiderThanThePrintableAreaStopsTheJob(bool printAll)
 	{
-		List<String> seen = new List<String>();
-		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels.Replace("width=\"80\"", "width=\"200\"")), seen))
+		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels.Replace("width=\"80\"", "width=\"200\""))))
 		using(Bitmap bitmap = new Bitmap(827, 1169))
 		using(Graphics graphics = Graphics.FromImage(bitmap))
 		{
 			typeof(MainForm).GetField("printPages", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, printAll);
 			PrintPageEventArgs page = Page(graphics);
-			seen = Ui.Answer(delegate { PrintPage(form, page); }, Ui.Press(DialogResult.OK));
+			List<String> seen = Ui.Answer(delegate { PrintPage(form, page); }, Ui.Press(DialogResult.OK));
 			Assert.StartsWith("Error: Paper size for printing", seen.Single());
 			Assert.False(page.HasMorePages);
 			Assert.Equal(0, Ui.Get(form, "labelCount"));

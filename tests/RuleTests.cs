@@ -49,10 +49,9 @@ public class RuleTests
 	[Fact]
 	public void SaveAsWithABlankNameSavesNothing()
 	{
-		List<String> seen = new List<String>();
-		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels), seen))
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels)))
 		{
-			seen = Ui.Answer(delegate { Ui.Item(form, "saveAsToolStripMenuItem").PerformClick(); }, Ui.SaveAs("  "));
+			List<String> seen = Ui.Answer(delegate { Ui.Item(form, "saveAsToolStripMenuItem").PerformClick(); }, Ui.SaveAs("  "));
 			Assert.Single(seen);
 			Assert.Empty(Directory.GetFiles(Ui.SavedFiles()));
 		}
@@ -61,18 +60,14 @@ public class RuleTests
 	[Fact]
 	public void SaveAsAnExistingNameAsksBeforeOverwriting()
 	{
-		List<String> seen = new List<String>();
-		String setup = Ui.Setup(Ui.TwoLabels);
-		Directory.CreateDirectory(Ui.SavedFiles());
-		String saved = Path.Combine(Ui.SavedFiles(), "mine");
-		File.WriteAllText(saved, "old");
-		using(MainForm form = Ui.Start(setup, seen))
+		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels, "mine")))
 		{
 			Ui.Tab(form, 1).TextBoxes[0].Text = "Fragile";
-			seen = Ui.Answer(delegate { Ui.Item(form, "saveToolStripButton").PerformClick(); }, Ui.SaveAs("mine"), Ui.Press(DialogResult.No));
+			List<String> seen = Ui.Answer(delegate { Ui.Item(form, "saveToolStripButton").PerformClick(); }, Ui.SaveAs("mine"), Ui.Press(DialogResult.No));
 			Assert.Equal("Save current file as...: 'mine' File:\nalready exists! Do you want to overwrite it?", seen[1]);
 			Assert.Equal(3, seen.Count);
-			Assert.Equal("old", File.ReadAllText(saved));
+			String saved = Path.Combine(Ui.SavedFiles(), "mine");
+			Assert.DoesNotContain("Fragile", File.ReadAllText(saved));
 
 			Ui.Answer(delegate { Ui.Item(form, "saveToolStripButton").PerformClick(); }, Ui.SaveAs("mine"), Ui.Press(DialogResult.Yes));
 			Assert.Contains("<line>Fragile</line>", File.ReadAllText(saved));
@@ -82,14 +77,12 @@ public class RuleTests
 	[Fact]
 	public void OpeningABrokenSavedFileDisablesPrintAndSave()
 	{
-		List<String> seen = new List<String>();
 		String setup = Ui.Setup(Ui.TwoLabels);
-		Directory.CreateDirectory(Ui.SavedFiles());
 		File.WriteAllText(Path.Combine(Ui.SavedFiles(), "broken"), "<labels>");
-		using(MainForm form = Ui.Start(setup, seen))
+		using(MainForm form = Ui.Start(setup))
 		{
 			ToolStripMenuItem open = (ToolStripMenuItem) Ui.Item(form, "openToolStripMenuItem");
-			seen = Ui.Answer(delegate { open.DropDownItems[0].PerformClick(); }, Ui.Press(DialogResult.OK), Ui.Press(DialogResult.OK));
+			List<String> seen = Ui.Answer(delegate { open.DropDownItems[0].PerformClick(); }, Ui.Press(DialogResult.OK), Ui.Press(DialogResult.OK));
 			Assert.Equal(new[] { "Error: Setup file loading error (bad file structure)!", "Error: File couldn't be open. 'broken'!" }, seen);
 			Assert.False(Ui.Item(form, "saveToolStripButton").Enabled);
 			Assert.False(Ui.Item(form, "printToolStripButton").Enabled);

@@ -16,12 +16,19 @@ static class Ui
 		"<label name=\"Parcel\" width=\"70\" height=\"30\" startX=\"3\" startY=\"3\" spaceBetweenLine=\"1\" lineWidth=\"60\" lines=\"2\" multipleLineInCell=\"false\"><line>Ann Smith</line></label>" +
 		"<label name=\"Box\" width=\"40\" height=\"20\" startX=\"2\" startY=\"2\" spaceBetweenLine=\"0\" lineWidth=\"30\" lines=\"1\" multipleLineInCell=\"true\" /></labels>";
 
-	/// <summary>A new PCMDATADIR; returns the setup file written there with the given text.</summary>
-	public static String Setup(String xml)
+	/// <summary>
+	/// A new PCMDATADIR holding the saved files named, each with the given text; returns the
+	/// setup file written there with that text.
+	/// </summary>
+	public static String Setup(String xml, params String[] saved)
 	{
 		String dir = Path.Combine(Path.GetTempPath(), "labelprint-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("PCMDATADIR", dir);
+		Directory.CreateDirectory(SavedFiles());
+		foreach(String name in saved)
+		{
+			File.WriteAllText(Path.Combine(SavedFiles(), name), xml);
+		}
 		File.WriteAllText(Path.Combine(dir, "setup"), xml);
 		return Path.Combine(dir, "setup");
 	}
@@ -29,6 +36,15 @@ static class Ui
 	public static String SavedFiles()
 	{
 		return Path.Combine(Environment.GetEnvironmentVariable("PCMDATADIR"), "Label Print", "SavedFiles");
+	}
+
+	/// <summary>Starts the program on the file, with no dialog expected.</summary>
+	public static MainForm Start(String file)
+	{
+		List<String> seen = new List<String>();
+		MainForm form = Start(file, seen);
+		Xunit.Assert.Empty(seen);
+		return form;
 	}
 
 	public static MainForm Start(String file, List<String> seen, params Action<Form>[] answers)
