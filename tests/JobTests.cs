@@ -99,10 +99,15 @@ public class JobTests
 			// The right-click menu runs its own loop until an item is clicked, so the click comes
 			// from the X server, as a user's does.
 			ContextMenu menu = (ContextMenu) Ui.Get(form, "deleteSavedFileContextMenu");
+			FieldInfo window = typeof(Menu).GetField("Wnd", BindingFlags.NonPublic | BindingFlags.Instance);
 			new Thread(delegate()
 			{
-				Thread.Sleep(1000);
-				Rectangle item = ((Control) typeof(Menu).GetField("Wnd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu)).Bounds;
+				for(int i=0; i<100 && window.GetValue(menu) == null; i++)
+				{
+					Thread.Sleep(100);
+				}
+				Thread.Sleep(300);
+				Rectangle item = ((Control) window.GetValue(menu)).Bounds;
 				Process.Start("xdotool", "mousemove " + (item.X + 10) + " " + (item.Y + 10) + " click 1");
 			}).Start();
 			List<String> seen = Ui.Answer(delegate { typeof(ToolStripItem).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entry, new Object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) }); }, Ui.Press(DialogResult.Yes));
