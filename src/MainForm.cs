@@ -1035,7 +1035,10 @@ namespace LabelPrint
 				printPreviewDlg.Document = this.pd;
 				printPreviewDlg.Width = Screen.GetWorkingArea(this).Width/2;
 				printPreviewDlg.Height = Screen.GetWorkingArea(this).Height/2;
+				// Mono's preview keeps its own print controller on the document, so later prints never reach the printer.
+				PrintController printController = this.pd.PrintController;
 				printPreviewDlg.ShowDialog(this);
+				this.pd.PrintController = printController;
 			}
 			catch
 			{

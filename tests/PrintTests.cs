@@ -66,12 +66,34 @@ public class PrintTests
 		return new PrintPageEventArgs(graphics, new Rectangle(100, 100, 627, 969), new Rectangle(0, 0, 827, 1169), null);
 	}
 
+	/// <summary>Shows File > Print Preview until it has drawn, closes it; returns the pages drawn.</summary>
+	static int Preview(MainForm form)
+	{
+		int pages = 0;
+		PrintPageEventHandler count = delegate { pages++; };
+		((PrintDocument) Ui.Get(form, "pd")).PrintPage += count;
+		List<String> seen = Ui.Answer(delegate { Ui.Item(form, "printPreviewToolStripMenuItem").PerformClick(); }, delegate(Form preview)
+		{
+			for(int i=0; i<100 && pages == 0; i++)
+			{
+				Application.DoEvents();
+				Thread.Sleep(50);
+			}
+			preview.Close();
+		});
+		((PrintDocument) Ui.Get(form, "pd")).PrintPage -= count;
+		Assert.Single(seen);
+		return pages;
+	}
+
 	[Fact]
 	public void PrintCurrentPrintsTheSelectedLabel()
 	{
 		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels)))
 		{
 			((TabControl) Ui.Get(form, "tabPanel")).SelectedIndex = 1;
+			// After a preview, printing still reaches the printer.
+			Preview(form);
 			String[] before = Pdfs();
 			Ui.Answer(delegate { Ui.Item(form, "printToolStripButton").PerformClick(); }, Ui.Click("OK"));
 			String printed = Printed(before);
@@ -99,19 +121,7 @@ public class PrintTests
 	{
 		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels)))
 		{
-			int pages = 0;
-			((PrintDocument) Ui.Get(form, "pd")).PrintPage += delegate { pages++; };
-			List<String> seen = Ui.Answer(delegate { Ui.Item(form, "printPreviewToolStripMenuItem").PerformClick(); }, delegate(Form preview)
-			{
-				for(int i=0; i<100 && pages == 0; i++)
-				{
-					Application.DoEvents();
-					Thread.Sleep(50);
-				}
-				preview.Close();
-			});
-			Assert.Single(seen);
-			Assert.Equal(2, pages);
+			Assert.Equal(2, Preview(form));
 		}
 	}
 
