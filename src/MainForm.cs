@@ -78,13 +78,16 @@ namespace LabelPrint
 			this.printFont = new System.Drawing.Font("Arial", 10, System.Drawing.FontStyle.Bold);
 			this.headerFont = new System.Drawing.Font("Arial", 14, System.Drawing.FontStyle.Bold);
 
-			// The application data lives under PCMDATADIR, in a "Label Print" subfolder. A
-			// separator is added only when the value does not already end with one.
+			// The application data lives under PCMDATADIR, or the user's application data folder when
+			// it is not set, in a "Label Print" subfolder. A separator is added only when the value
+			// does not already end with one.
 			String pcmdatadir = System.Environment.GetEnvironmentVariable("PCMDATADIR");
+			if(pcmdatadir == null)
+				pcmdatadir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
 			if(pcmdatadir.EndsWith(System.IO.Path.DirectorySeparatorChar + ""))
-				this.applicationFolder = System.Environment.GetEnvironmentVariable("PCMDATADIR") + "Label Print";
+				this.applicationFolder = pcmdatadir + "Label Print";
 			else
-				this.applicationFolder = System.Environment.GetEnvironmentVariable("PCMDATADIR") + System.IO.Path.DirectorySeparatorChar + "Label Print";
+				this.applicationFolder = pcmdatadir + System.IO.Path.DirectorySeparatorChar + "Label Print";
 
 			savedFilesFolder = applicationFolder + System.IO.Path.DirectorySeparatorChar + "SavedFiles";
 			this.lastOpenedFileName = "";
@@ -548,8 +551,7 @@ namespace LabelPrint
 		}
 
 		/// <summary>
-		/// Returns bare file names without a folder, which is how they appear in the menus and how
-		/// they are checked on save.
+		/// Returns bare file names without a folder, which is how they appear in the menus.
 		/// </summary>
 		private ArrayList getSavedFileNames()
 		{
@@ -585,6 +587,8 @@ namespace LabelPrint
 			{
 				MessageBox.Show(this, resourceManager.GetString("deleteSavedFileError"), resourceManager.GetString("error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				setSavedFilesToMenu(openToolStripDropDownButton, openToolStripMenuItem);
+				// The caller must not remove the entry of a file that is still there.
+				throw;
 			}
 		}
 
@@ -742,10 +746,9 @@ namespace LabelPrint
 				}
 				else
 				{
-					ArrayList savedFileList = getSavedFileNames();
-					// Compared with the bare names from getSavedFileNames, so the comparison is
-					// exact and case-sensitive.
-					if(savedFileList.Contains(saveDlg.FileName))
+					// Asked of the file system, so a name that differs only in case is found where
+					// the file system ignores case.
+					if(File.Exists(this.savedFilesFolder + System.IO.Path.DirectorySeparatorChar + saveDlg.FileName))
 					{
 						if(MessageBox.Show(this, "'" + saveDlg.FileName + "' " + resourceManager.GetString("savedFileAlreadyExistsConfirmation1") + "\n" + resourceManager.GetString("savedFileAlreadyExistsConfirmation2"), resourceManager.GetString("saveDialogTitle"), MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
 						{
@@ -937,6 +940,7 @@ namespace LabelPrint
 
 				// Draw border
 				e.Graphics.DrawRectangle(myPen, xCoord, labelTop, labelWidth, labelHeight);
+				myPen.Dispose();
 
 				// Draw lines
 				for(int lineIterator=0; lineIterator < linesInCell; lineIterator++)
@@ -1039,6 +1043,7 @@ namespace LabelPrint
 				PrintController printController = this.pd.PrintController;
 				printPreviewDlg.ShowDialog(this);
 				this.pd.PrintController = printController;
+				printPreviewDlg.Dispose();
 			}
 			catch
 			{

@@ -13,11 +13,21 @@ using Xunit;
 /// <summary>One test a job of the main window, through MainForm as Program starts it.</summary>
 public class JobTests
 {
-	[Fact]
-	public void StartWithSetupFileShowsATabPerLabelFilledFromTheFile()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void StartWithSetupFileShowsATabPerLabelFilledFromTheFile(bool pcmdatadir)
 	{
-		using(MainForm form = Ui.Start(Ui.Setup(Ui.TwoLabels)))
+		String setup = Ui.Setup(Ui.TwoLabels);
+		if(!pcmdatadir)
 		{
+			// Without PCMDATADIR the data goes to the user's application data folder, which Mono takes from XDG_CONFIG_HOME.
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.GetDirectoryName(setup));
+			Environment.SetEnvironmentVariable("PCMDATADIR", null);
+		}
+		using(MainForm form = Ui.Start(setup))
+		{
+			Assert.Equal(Path.Combine(Path.GetDirectoryName(setup), "Label Print", "SavedFiles"), Ui.Get(form, "savedFilesFolder"));
 			Assert.Equal(2, ((TabControl) Ui.Get(form, "tabPanel")).TabCount);
 			Assert.Equal("Parcel", Ui.Tab(form, 0).Text);
 			Assert.Equal(new[] { "Ann Smith", "" }, Ui.Tab(form, 0).TextBoxes.ConvertAll(box => box.Text));

@@ -125,10 +125,13 @@ public class PrintTests
 		}
 	}
 
-	[Fact]
-	public void PrintAllBreaksThePageWhereTheNextLabelDoesNotFitAndStartsTheNextJobAtTheFirst()
+	// 175 mm fits the printable area, but not from the first label's offset.
+	[Theory]
+	[InlineData("80", 2)]
+	[InlineData("175", 1)]
+	public void PrintAllBreaksThePageWhereTheNextLabelDoesNotFitAndStartsTheNextJobAtTheFirst(String firstWidth, int onFirstPage)
 	{
-		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels)))
+		using(MainForm form = Ui.Start(Ui.Setup(ThreeLabels.Replace("width=\"80\"", "width=\"" + firstWidth + "\""))))
 		using(Bitmap bitmap = new Bitmap(827, 1169))
 		using(Graphics graphics = Graphics.FromImage(bitmap))
 		{
@@ -136,7 +139,7 @@ public class PrintTests
 			PrintPageEventArgs first = Page(graphics);
 			PrintPage(form, first);
 			Assert.True(first.HasMorePages);
-			Assert.Equal(2, Ui.Get(form, "labelCount"));
+			Assert.Equal(onFirstPage, Ui.Get(form, "labelCount"));
 			PrintPageEventArgs second = Page(graphics);
 			PrintPage(form, second);
 			Assert.False(second.HasMorePages);
