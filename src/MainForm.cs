@@ -786,8 +786,8 @@ namespace LabelPrint
 			if(myxml != null)
 			{
 				PrinterSettings tempSettings;
-				// false selects current-label mode in printDocument1_PrintPage.
-				printPages = false;
+				// CURRENTPAGE selects current-label mode in printDocument1_PrintPage.
+				printPages = CURRENTPAGE;
 				// Update data
 				updateUIObjects();
 				if(printDialog1.ShowDialog() == DialogResult.OK)
@@ -819,8 +819,8 @@ namespace LabelPrint
 			if(myxml != null)
 			{
 				PrinterSettings tempSettings;
-				// true selects print-all mode in printDocument1_PrintPage.
-				printPages = true;
+				// ALLPAGES selects print-all mode in printDocument1_PrintPage.
+				printPages = ALLPAGES;
 				// Update data
 				updateUIObjects();
 				if(printDialog1.ShowDialog() == DialogResult.OK)
@@ -892,14 +892,14 @@ namespace LabelPrint
 			UIdata myData = null;
 
 			// Set current label for printing
-			if(printPages == false)
+			if(printPages == CURRENTPAGE)
 			{
 				myData = myxml.GetUiData(tabPanel.SelectedIndex);
 				objectsCount = 1;
 			}
 
 			// Set all labels for printing
-			if(printPages == true)
+			if(printPages == ALLPAGES)
 			{
 				objectsCount = myxml.GetObjectsCount();
 				// In print-all mode, labelCount picks the label that did not fit on the previous
@@ -990,7 +990,7 @@ namespace LabelPrint
 				labelCount++;
 
 				// Get position and dimensions of next label
-				if(labelCount < objectsCount && printPages == true)
+				if(labelCount < objectsCount && printPages == ALLPAGES)
 				{
 					myData = myxml.GetUiData(labelCount);
 				}
@@ -998,7 +998,7 @@ namespace LabelPrint
 				{
 					// Current-label mode prints one label and then stops, resetting the counter
 					// for the next job.
-					if(printPages == false)
+					if(printPages == CURRENTPAGE)
 					{
 						labelCount = 0;
 						break;
@@ -1011,7 +1011,7 @@ namespace LabelPrint
 			}
 
 			// Check if more labels to print
-			if(rightPos >= pageContentEnd && labelCount < myxml.GetObjectsCount() && printPages == true)
+			if(rightPos >= pageContentEnd && labelCount < myxml.GetObjectsCount() && printPages == ALLPAGES)
 			{
 				e.HasMorePages = true;
 			}
@@ -1032,7 +1032,7 @@ namespace LabelPrint
 			this.Cursor = Cursors.WaitCursor;
 			updateUIObjects();
 			// The preview always shows every label, whichever tab is selected.
-			this.printPages = true;
+			this.printPages = ALLPAGES;
 			try
 			{
 				PrintPreviewDialog printPreviewDlg = new PrintPreviewDialog();
