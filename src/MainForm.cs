@@ -7,7 +7,6 @@ using System.IO;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
-using System.Xml;
 
 namespace LabelPrint 
 {
@@ -105,7 +104,6 @@ namespace LabelPrint
 			{
 				try
 				{
-					XmlDocument xmldoc = new System.Xml.XmlDocument();
 					myxml = new ReadXmlDocument(sFilename, resourceManager);
 					myxml.ParseDocument();
 					createTabPanel();
@@ -117,7 +115,6 @@ namespace LabelPrint
 					MessageBox.Show(message, resourceManager.GetString("error"),  MessageBoxButtons.OK, MessageBoxIcon.Error);
 					try
 					{
-						XmlDocument xmldoc = new XmlDocument();
 						myxml = new ReadXmlDocument(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar + "default", resourceManager);
 						myxml.ParseDocument();
 						createTabPanel();
@@ -142,7 +139,6 @@ namespace LabelPrint
 			{
 				try
 				{
-					XmlDocument xmldoc = new XmlDocument();
 					myxml = new ReadXmlDocument(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar + "default", resourceManager);
 					myxml.ParseDocument();
 					createTabPanel();
@@ -392,8 +388,7 @@ namespace LabelPrint
 
 		private int calculateToolstripLength()
 		{
-			int toolstripLength = this.toolBar.Width + 50;
-			return toolstripLength;
+			return this.toolBar.Width + 50;
 		}
 
 		/// <summary>
@@ -460,7 +455,7 @@ namespace LabelPrint
 				// The largest tabbed-pane height overrides the EndYCoord result once found.
 				if(tabbedPaneMaximumHeight < tabPage.GetTappedPaneMaximumHeight())
 				{
-					tabbedPaneMaximumHeight = (int) tabPage.GetTappedPaneMaximumHeight();
+					tabbedPaneMaximumHeight = tabPage.GetTappedPaneMaximumHeight();
 					tabPanelHeight = tabbedPaneMaximumHeight;
 				}
 				this.Controls.Add(tabPanel);
@@ -662,8 +657,7 @@ namespace LabelPrint
 		/// </summary>
 		private void savedFileMenuItem_Click(object sender, System.EventArgs e)
 		{
-			String fileName = null;
-			fileName = ((ToolStripMenuItem) sender).Text;
+			String fileName = ((ToolStripMenuItem) sender).Text;
 			try
 			{
 
@@ -959,11 +953,11 @@ namespace LabelPrint
 						startX = myData.getStartX()/(float)MMTOINC;
 						// 5.905512 is 1.5 mm / 0.254. Each line moves up by this much per line
 						// index, against the font-height step below.
-						xDiffWithLeftCorner = (float)lineIterator*5.905512f;
-						yDiffWithTopCorner = (float)lineIterator*(float)this.printFont.GetHeight(e.Graphics);
+						xDiffWithLeftCorner = lineIterator*5.905512f;
+						yDiffWithTopCorner = lineIterator*this.printFont.GetHeight(e.Graphics);
 						// Adds the template's extra line spacing, converted from millimetres, for
 						// each line index.
-						newLineSpaceY = (float)lineIterator*(float)myData.getSpaceBetweenLine()/(float)MMTOINC;
+						newLineSpaceY = lineIterator*myData.getSpaceBetweenLine()/(float)MMTOINC;
 
 						// New starting point of the drawing line in page
 						yCoord = labelTop + startY + yDiffWithTopCorner - xDiffWithLeftCorner;
@@ -1087,7 +1081,6 @@ namespace LabelPrint
 			
 			try
 			{
-				XmlDocument xmldoc = new XmlDocument();
 				myxml = new ReadXmlDocument(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar + "default", resourceManager);
 				myxml.ParseDocument();
 				createTabPanel();
