@@ -68,7 +68,7 @@ namespace LabelPrint
 		/// The height a TabControl needs to show this page whole: the boxes, a margin below them,
 		/// the row of tab titles and the control's border.
 		/// </summary>
-		public int GetTappedPaneMaximumHeight()
+		public int GetTabbedPaneMaximumHeight()
 		{
 			return this.EndYCoord + this.margin + this.mainForm.Font.Height + 2 * this.margin;
 		}

@@ -422,7 +422,7 @@ namespace LabelPrint
 		/// </summary>
 		private void createTabPanel()
 		{
-			int maxTileWidth = 0;
+			int tabHeadersWidth = 0;
 			int tabPanelWidth = 0;
 			int tabbedPaneMaximumHeight = 0;
 
@@ -440,7 +440,7 @@ namespace LabelPrint
 				this.printFont = tabPage.getTextBoxFont();
 
 				// Calculate needed tab panel width
-				maxTileWidth += tabPage.getHeaderWidth();
+				tabHeadersWidth += tabPage.getHeaderWidth();
 			
 				// Add TabbedPanel to TabPanel
 				tabPanel.Controls.Add(tabPage);
@@ -453,19 +453,19 @@ namespace LabelPrint
 					tabPanelHeight = tabPage.EndYCoord;
 				}
 				// The largest tabbed-pane height overrides the EndYCoord result once found.
-				if(tabbedPaneMaximumHeight < tabPage.GetTappedPaneMaximumHeight())
+				if(tabbedPaneMaximumHeight < tabPage.GetTabbedPaneMaximumHeight())
 				{
-					tabbedPaneMaximumHeight = tabPage.GetTappedPaneMaximumHeight();
+					tabbedPaneMaximumHeight = tabPage.GetTabbedPaneMaximumHeight();
 					tabPanelHeight = tabbedPaneMaximumHeight;
 				}
 				this.Controls.Add(tabPanel);
 
 				// Scale width of tab panel and window size if needed
-				if(tabPanelWidth < maxTileWidth)
+				if(tabPanelWidth < tabHeadersWidth)
 				{
 					// The panel is made at least as wide as the combined tab headers, so every tab
 					// title stays visible.
-					tabPanel.Width = tabPanelWidth+(maxTileWidth-tabPanelWidth);
+					tabPanel.Width = tabPanelWidth+(tabHeadersWidth-tabPanelWidth);
 				}
 				else
 				{
@@ -530,18 +530,18 @@ namespace LabelPrint
 
 			for(int i=0; i<savedFileList.Count; i++)
 			{
-				ToolStripMenuItem fileMenuItem = new ToolStripMenuItem((string) savedFileList[i]);
-				fileMenuItem.Click += new EventHandler(savedFileMenuItem_Click);
-				// Only the toolbar entries get a right-click delete menu.
-				fileMenuItem.MouseUp += new MouseEventHandler(savedFileMenuItem_MouseUp);
-				// Toolbar dropdown menu
-				openToolStripDropDownButton.DropDownItems.Add(fileMenuItem);
-
-
 				ToolStripMenuItem toolbarItem = new ToolStripMenuItem((string) savedFileList[i]);
 				toolbarItem.Click += new EventHandler(savedFileMenuItem_Click);
+				// Only the toolbar entries get a right-click delete menu.
+				toolbarItem.MouseUp += new MouseEventHandler(savedFileMenuItem_MouseUp);
+				// Toolbar dropdown menu
+				openToolStripDropDownButton.DropDownItems.Add(toolbarItem);
+
+
+				ToolStripMenuItem fileMenuItem = new ToolStripMenuItem((string) savedFileList[i]);
+				fileMenuItem.Click += new EventHandler(savedFileMenuItem_Click);
 				// File > Open menu
-				openToolStripMenuItem.DropDownItems.Add(toolbarItem);
+				openToolStripMenuItem.DropDownItems.Add(fileMenuItem);
 			}
 		}
 
@@ -864,7 +864,7 @@ namespace LabelPrint
 			float startX = 0.0f;
 			float startY = 0.0f;
 			float linesInCell = 0.0f;
-			float xDiffWithLeftCorner = 0.0f;
+			float yRaiseFromTopCorner = 0.0f;
 			float yDiffWithTopCorner = 0.0f;
 			float newLineSpaceY = 0.0f;
 			
@@ -953,14 +953,14 @@ namespace LabelPrint
 						startX = myData.getStartX()/(float)MMTOINC;
 						// 5.905512 is 1.5 mm / 0.254. Each line moves up by this much per line
 						// index, against the font-height step below.
-						xDiffWithLeftCorner = lineIterator*5.905512f;
+						yRaiseFromTopCorner = lineIterator*5.905512f;
 						yDiffWithTopCorner = lineIterator*this.printFont.GetHeight(e.Graphics);
 						// Adds the template's extra line spacing, converted from millimetres, for
 						// each line index.
 						newLineSpaceY = lineIterator*myData.getSpaceBetweenLine()/(float)MMTOINC;
 
 						// New starting point of the drawing line in page
-						yCoord = labelTop + startY + yDiffWithTopCorner - xDiffWithLeftCorner;
+						yCoord = labelTop + startY + yDiffWithTopCorner - yRaiseFromTopCorner;
 						coord = new PointF(xCoord+startX, yCoord+newLineSpaceY);
 
 						// A single-line cell gets one font height and MARGIN of slack width. A
